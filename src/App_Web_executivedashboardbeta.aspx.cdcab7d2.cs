@@ -2,7 +2,6 @@ using System;
 using System.Web;
 using System.Web.Caching;
 using System.Web.DynamicData;
-using System.Web.HtmlControls;
 using System.Web.Profile;
 using System.Web.Security;
 using System.Web.SessionState;
